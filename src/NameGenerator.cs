@@ -5,7 +5,7 @@ namespace acre6
 {
 	/// <summary>
 	/// Builds random names from templates whose {TAG} placeholders are filled from the word lists
-	/// in content\dictionary.txt.
+	/// in content/dictionary.txt.
 	/// </summary>
 	public class NameGenerator
 	{
@@ -127,7 +127,7 @@ namespace acre6
 	    private WordList[] GetWords()
 	    {
             List<WordList> wordLists = new List<WordList>();
-            string file = Helpers.GetFileContents("content\\dictionary.txt");
+            string file = Helpers.GetFileContents("content/dictionary.txt");
             // RemoveEmptyEntries drops blank lines, so they never become words.
             string[] wordStrings = file.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 	        for (int i = 0; i < wordStrings.Length; i++)
