@@ -61,7 +61,7 @@ namespace acre6
             return AddBubble(name[0], name[1], spawnPosition, colors );
         }
 
-        public bool AddBubble(string _word1, string _word2, Vector2 _spawnposition, Color[] colors)
+        public bool AddBubble(string _word1, string _word2, Vector2 _spawnposition, params Color[] colors)
         {
             WordBubble bubble = new WordBubble(_word1, _word2, _spawnposition, font, colors);
 
