@@ -153,6 +153,7 @@ namespace acre6
                     bubbleManager.AddBubble("Reached", String.Format("Level {0}", currentLevel+1), player.GetPosition, new Color[] {Color.Black*0.5f, Color.White, Helpers.COLOR_BARCOLOR} );
                     xpState = XPState.levelUpPause;
                     stateTimer = 0;
+                    displayAmount = maxAmount;
                 }
 
             }

@@ -138,6 +138,10 @@ namespace acre6
             xpBar.AddAmount(1);
             Run(UpdateXPBar, 5);
             Assert.Equal("YOU HAVE REACHED LEVEL 2", Fanfares().Last());
+
+            xpBar.AddAmount(600);
+            Run(UpdateXPBar, 5);
+            Assert.Equal(450, Get<int>(xpBar, "displayAmount"));
         }
 
         [Fact]
