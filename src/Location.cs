@@ -180,9 +180,9 @@ namespace acre6
 
             int index = Helpers.random.Next(rects.Length);
             // A coin flip that mirrors the tile horizontally for extra variety.
-            int sizeRand = Helpers.random.Next(2);
+            int flipRand = Helpers.random.Next(2);
 
-            if (sizeRand > 0) this.spriteEffect = SpriteEffects.FlipHorizontally;
+            if (flipRand > 0) this.spriteEffect = SpriteEffects.FlipHorizontally;
             return rects[index];
         }
     }

@@ -79,10 +79,10 @@ namespace acre6
                 this.fontTimer = Math.Min(this.fontTimer + gameTime.ElapsedGameTime.Milliseconds, FADETIME);
             else this.fontTimer = Math.Max(this.fontTimer - gameTime.ElapsedGameTime.Milliseconds, 0);
 
-            float ratio2 = (float)this.fontTimer / FADETIME;
+            float fontRatio = (float)this.fontTimer / FADETIME;
             // The label scales from 0 up to 0.8 over FADETIME, then shrinks back once the mouse
             // leaves.
-            this.fontSize = MathHelper.Lerp(0, 0.8f, ratio2);
+            this.fontSize = MathHelper.Lerp(0, 0.8f, fontRatio);
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch, SpriteFont font, Texture2D texture)

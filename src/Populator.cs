@@ -12,8 +12,8 @@ namespace acre6
 		/// </summary>
 		public static Location[] GetLocations(Window window)
 		{
-			int width = window.getGraphicsDevice.PreferredBackBufferWidth / Helpers.CONSTANTS_TILESIZE - 2;
-			int height = window.getGraphicsDevice.PreferredBackBufferHeight / Helpers.CONSTANTS_TILESIZE - 4;
+			int width = window.getGraphicsDeviceManager.PreferredBackBufferWidth / Helpers.CONSTANTS_TILESIZE - 2;
+			int height = window.getGraphicsDeviceManager.PreferredBackBufferHeight / Helpers.CONSTANTS_TILESIZE - 4;
 			// With a 1280x720 back buffer, width is 38 and height is 18, which gives 342
 			// landmarks.
 			int numberOfLocations = (int)(width * height * 0.5f);

@@ -29,7 +29,7 @@ namespace acre6
         private PauseMenu pauseMenu;
         private Location[] locations;
 
-        public GraphicsDeviceManager getGraphicsDevice { get { return graphics; } }
+        public GraphicsDeviceManager getGraphicsDeviceManager { get { return graphics; } }
 
         public Window()
         {

@@ -37,10 +37,10 @@ namespace acre6
             string[] name = null;
             Color[] colors = null;
 
-            int randomColor = Helpers.random.Next(100);
+            int randomType = Helpers.random.Next(100);
             // Values 71 through 99 give a monster, 29 out of 100 rolls. Random.Next's upper bound
             // is exclusive, so monsters give 10 to 18 XP and items give 5 to 14.
-            if (randomColor > 70)
+            if (randomType > 70)
             {
                 name = nameGenerator.GetName(NameType.monster);
                 colors = new Color[] {Color.Black, Color.White, new Color(255, MIN_DISTANCE, MIN_DISTANCE) };

@@ -179,10 +179,10 @@ namespace acre6
 
             }
 
-            Color HELPERColor = Color.Lerp(Helpers.COLOR_DARKBROWN, Helpers.COLOR_BACKGROUND, 0.5f);
-            spriteBatch.Draw(texture, new Rectangle(mainRect.X - mainRect.Height, mainRect.Y,  mainRect.Height, mainRect.Height), new Rectangle(32 * 3, 0, 32, 32), HELPERColor);
-            spriteBatch.Draw(texture, new Rectangle(mainRect.X + mainRect.Width, mainRect.Y, mainRect.Height, mainRect.Height), new Rectangle(32 * 3, 0, 32, 32), HELPERColor, 0.0f, new Vector2(0,0), SpriteEffects.FlipHorizontally, 0.0f);
-            spriteBatch.Draw(texture, mainRect, Helpers.COORD_WHITEBOX, HELPERColor);
+            Color frameColor = Color.Lerp(Helpers.COLOR_DARKBROWN, Helpers.COLOR_BACKGROUND, 0.5f);
+            spriteBatch.Draw(texture, new Rectangle(mainRect.X - mainRect.Height, mainRect.Y,  mainRect.Height, mainRect.Height), new Rectangle(32 * 3, 0, 32, 32), frameColor);
+            spriteBatch.Draw(texture, new Rectangle(mainRect.X + mainRect.Width, mainRect.Y, mainRect.Height, mainRect.Height), new Rectangle(32 * 3, 0, 32, 32), frameColor, 0.0f, new Vector2(0,0), SpriteEffects.FlipHorizontally, 0.0f);
+            spriteBatch.Draw(texture, mainRect, Helpers.COORD_WHITEBOX, frameColor);
             
             Color currentColor = Color.Lerp(Helpers.COLOR_DARKBROWN, Helpers.COLOR_BACKGROUND, 0.10f);
             int vertOffset = 5;
