@@ -72,7 +72,7 @@ namespace acre6
                     // frame the player stands here.
                     this.HasGoodie = false;
 
-                    wordbubbleManager.AddBubble(player.GetPosition + new Vector2(0, 0));
+                    wordbubbleManager.AddBubble(player.GetPosition);
                 }
                 if (this.HasQuestPip)
                 {

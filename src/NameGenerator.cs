@@ -83,8 +83,7 @@ namespace acre6
 
 		private string ParsePhrase(string phrase)
 		{
-			bool finished = true;
-			while (finished) {
+			while (true) {
 				// Each pass fills the first tag found, and the loop ends when no brace pair
 				// remains.
 				int start = phrase.IndexOf ("{", 0, StringComparison.CurrentCultureIgnoreCase);
@@ -101,7 +100,6 @@ namespace acre6
 				// same word each time.
 				phrase = phrase.Replace ("{" + tag + "}", word);
 			}
-			return phrase;
 		}
 
 		private string GetRandomWord(string type)

@@ -187,7 +187,7 @@ namespace acre6
 			// Big pips use an 8 px square and others a 4 px one; rotating by 0.785 rad (about 45°)
 			// around the centre draws a diamond.
 			Rectangle rect = new Rectangle (66, 2, isBig ? 8 : 4, isBig ? 8 : 4);
-			spriteBatch.Draw (texture, position + new Vector2 (0f, 0f),
+			spriteBatch.Draw (texture, position,
 				rect,
 			    completed ? new Color(0, 255, 0) : Color.Black, 
 				0.785f,

@@ -83,12 +83,12 @@ namespace acre6
             }
             // The label spawns at the bar's current fill edge. Example: displayAmount 25 of 0..50
             // gives 0.5, which is 512 px in.
-            float percent = ((float)displayAmount - (float)minAmount) / ((float)maxAmount - (float)minAmount);
-            int offset = (int)(((float)mainRect.Width) * percent);
+            float percent = (displayAmount - minAmount) / (float)(maxAmount - minAmount);
+            int offset = (int)(mainRect.Width * percent);
 
             Vector2 digitSpawnPosition =  new Vector2(mainRect.X + offset, mainRect.Y);
             
-            xpDigits.Add( new XPdigit( digitSpawnPosition+new Vector2(0, BARSIZE*1), String.Format("+{0}xp", _amount)));
+            xpDigits.Add( new XPdigit( digitSpawnPosition+new Vector2(0, BARSIZE), String.Format("+{0}xp", _amount)));
         }
 
         public void Update(GameTime gameTime, FanfareManager fanfaremanager, WordBubbleManager bubbleManager, Player player)
@@ -135,13 +135,13 @@ namespace acre6
             // The level check lives inside the lerp, so a level-up is only noticed while an
             // animation is running. Points that cross the threshold are always followed by a lerp,
             // because AddAmount or the rollover resets lerpTimer.
-            if (lerpTimer < (int)LERPTIME)
+            if (lerpTimer < LERPTIME)
             {
 
                 // Clamped so the lerp lands exactly on displayAmountEnd instead of overshooting.
                 lerpTimer = Math.Min( lerpTimer + gameTime.ElapsedGameTime.Milliseconds, LERPTIME);
 
-                float lerpAmount = (float)lerpTimer / (float)LERPTIME;
+                float lerpAmount = (float)lerpTimer / LERPTIME;
 
                 displayAmount = (int)MathHelper.Lerp(displayAmountStart, displayAmountEnd, lerpAmount);
 
@@ -190,8 +190,8 @@ namespace acre6
 
             // Recomputed from displayAmount so the drawn fill follows the animation, not the true
             // total.
-            float percentage = ((float)displayAmount - (float)minAmount) / ((float)maxAmount - (float)minAmount);
-            int barwidth = (int)(((float)mainRect.Width) * percentage);
+            float percentage = (displayAmount - minAmount) / (float)(maxAmount - minAmount);
+            int barwidth = (int)(mainRect.Width * percentage);
 
             Rectangle activeBarRect = new Rectangle(mainRect.X, mainRect.Y +  vertOffset, barwidth, BARSIZE);
 
@@ -262,7 +262,7 @@ namespace acre6
             {
                 case DigitState.spawning:
                     stateTimer += gameTime.ElapsedGameTime.Milliseconds;
-                    float spawnLerp = ((float)stateTimer / SPAWNTIME);
+                    float spawnLerp = stateTimer / SPAWNTIME;
                     // The state switches only once stateTimer exceeds SPAWNTIME. On the last frame
                     // spawnLerp can go slightly past 1, so size may briefly dip below 1.0.
                     size = MathHelper.Lerp(4.0f, 1.0f, spawnLerp);
@@ -283,7 +283,7 @@ namespace acre6
                     break;
                 case DigitState.despawning:
                     stateTimer += gameTime.ElapsedGameTime.Milliseconds;
-                    float despawnLerp = ((float)stateTimer / SPAWNTIME);
+                    float despawnLerp = stateTimer / SPAWNTIME;
                     size = MathHelper.Lerp(1.0f, 0.0f, despawnLerp);
 
                     if (stateTimer > SPAWNTIME)
