@@ -43,7 +43,7 @@ namespace acre6
             if (randomType > 70)
             {
                 name = nameGenerator.GetName(NameType.monster);
-                colors = new Color[] {Color.Black, Color.White, new Color(255, MIN_DISTANCE, MIN_DISTANCE) };
+                colors = new Color[] {Color.Black, Color.White, new Color(255, 64, 64) };
                 xpAmount += Helpers.random.Next(10, 19);
             }
             else

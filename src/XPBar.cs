@@ -149,7 +149,7 @@ namespace acre6
                 // because the rollover starts a new lerp with the remainder.
                 if( displayAmount >= maxAmount)
                 {
-                    fanfaremanager.AddFanfare(new string[] {"YOU HAVE REACHED", String.Format("LEVEL {0}", currentLevel+1)}, 0.8f, new Color(255, 200, 0));
+                    fanfaremanager.AddFanfare(new string[] {"YOU HAVE REACHED", String.Format("LEVEL {0}", currentLevel+1)}, 0.8f, Helpers.COLOR_BARCOLOR);
                     bubbleManager.AddBubble("Reached", String.Format("Level {0}", currentLevel+1), player.GetPosition, new Color[] {Color.Black*0.5f, Color.White, Helpers.COLOR_BARCOLOR} );
                     xpState = XPState.levelUpPause;
                     stateTimer = 0;
